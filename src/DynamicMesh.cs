@@ -41,7 +41,7 @@ public class DynamicMesh : MonoBehaviour
     //Changing cone direction variables
     float numerator; float denominator; float tanTheta; float tempAngle;
     int currentPathDirection; int previousPathDirection;
-    Transform pathEndPoint; Transform pathStartPoint;
+    public Transform pathEndPoint; public Transform pathStartPoint;
     bool waiting;
 
 
