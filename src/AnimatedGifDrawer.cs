@@ -37,9 +37,9 @@ public class AnimatedGifDrawer : MonoBehaviour
                 {
 
                     System.Drawing.Color sourceColor = frame.GetPixel(x, y);
-                    // Writes each column at Width - 1 - x, so the texture is the GIF mirrored left
-                    // to right.
-                    frameTexture.SetPixel(frame.Width - 1 - x, y, new UnityEngine.Color32(sourceColor.R, sourceColor.G, sourceColor.B, sourceColor.A));
+                    // Bitmap rows run top-down and texture rows bottom-up, so row y goes to
+                    // Height - 1 - y.
+                    frameTexture.SetPixel(x, frame.Height - 1 - y, new UnityEngine.Color32(sourceColor.R, sourceColor.G, sourceColor.B, sourceColor.A));
                 }
             }
             frameTexture.Apply();

@@ -204,9 +204,19 @@ public class EnemyAI_Stationary : MonoBehaviour {
             angleBetweenEnemyAndPlayer = Vector3.Angle(directionBetweenEnemyAndPlayer, directionFacing);
 
 
+            // Once alerted, the guard chases in place of its sweep until chase() clears isAlert.
+            if (e.getAlertStatus())
+            {
+                isAlert = true;
+            }
+
             step = movement_speed * Time.deltaTime;
+            if (isAlert)
+            {
+                chase();
+            }
             // A single-point path never sweeps, and anglesBtwnPoints is empty there.
-            if (pause || Path.Length == 1)
+            else if (pause || Path.Length == 1)
             {
                 Debug.DrawRay(transform.position, directionFacing);
             }

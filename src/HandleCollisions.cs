@@ -131,7 +131,7 @@ public class HandleCollisions : MonoBehaviour {
 			SpriteRenderer ren = other.GetComponent<SpriteRenderer> ();
 			// Walking over one layered object while still inside another reaches here with
 			// inLayeredObject already true.
-			player.layeredObject = other.GetComponent<GameObject> ();
+			player.layeredObject = other.gameObject;
 			if (ren == null) {
 				ren = other.GetComponentInParent<SpriteRenderer> ();
 			}
@@ -185,6 +185,9 @@ public class HandleCollisions : MonoBehaviour {
 
 		if (other.gameObject.CompareTag ("Enemy") && !player.isHiding) {
 			player.gameOver = true;
+			if (other.GetComponent<Boss_Controller> ()) {
+				player.bossKill = true;
+			}
 		}
 
 		//FOR all enemies- detect if within sound radius (with not noisy)

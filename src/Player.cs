@@ -132,6 +132,17 @@ public class Player : MonoBehaviour
 				source.Stop();
             }
 		}    
+        // The menu's choice, recorded by XboxController.mainmenu, is acted on once.
+        if (play)
+        {
+            play = false;
+            Application.LoadLevel(1);
+        }
+        if (quit)
+        {
+            quit = false;
+            Application.Quit();
+        }
 		
 	}
 	public void stopAnimation()
