@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -248,7 +249,9 @@ public static class Scenes
         // y 28: toys, a dust cloud on layer 13 and a wall.
         Spot("TeddyBear", 3, 28, "Consumable");
         Spot("Bunny", 6, 28, "Consumable");
-        Spot("TeddyBearSpecial", 9, 28, "Consumable").AddComponent<FloatingConsumable>().amplitude = 0.2f;
+        FloatingConsumable bobbing = Spot("TeddyBearSpecial", 9, 28, "Consumable").AddComponent<FloatingConsumable>();
+        bobbing.amplitude = 0.2f;
+        bobbing.speed = 2;
         GameObject dust = Spot("Dust", 15, 28);
         dust.layer = 13;
         dust.AddComponent<ParticleSystem>();
@@ -384,6 +387,8 @@ public static class Scenes
         GameObject guard = Guard(name, x, y, true, "lightCollider");
         EnemyAI_Stationary ai = guard.AddComponent<EnemyAI_Stationary>();
         ai.Path = new[] { Make(name + " path 0", x + 3, y).transform, Make(name + " path 1", x, y + 3).transform };
+        // A blinking guard looks one way only, and has no lights to turn.
+        if (blinking) ai.Path = ai.Path.Take(1).ToArray();
         ai.Speed = 1.5f;
         ai.Pause_Duration = 0.5f;
         ai.Radius = 3;
@@ -395,6 +400,7 @@ public static class Scenes
         ai.blinkPattern = new float[] { 1, 1, 2, 2 };
         ai.sleepingWolfOpen = Art("wolf open");
         ai.sleepingWolfClosed = Art("wolf closed");
+        if (blinking) return;
         Flashlights light = Make("Flashlight", x, y, guard).AddComponent<Flashlights>();
         light.speed = 1.5f;
         light.Pause_Duration = 0.5f;

@@ -88,10 +88,10 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to every behaviour of an active object, enabled or not, as Unity does.</summary>
-        internal static void SendToObject(GameObject g, string message, object arg)
+        internal static void SendToObject(GameObject g, string message, params object[] args)
         {
             if (!g.activeInHierarchy) return;
-            foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) Send(b, message, arg);
+            foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) Send(b, message, args);
         }
     }
 
@@ -121,7 +121,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, time, timeSinceLevelLoad, unscaledDeltaTime;
+        public static float deltaTime, time, timeSinceLevelLoad;
+        internal static float unscaledDeltaTime;
         public static float timeScale = 1;
         public static int frameCount;
     }
@@ -129,20 +130,25 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> held = new HashSet<string>(), before = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+        static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), released = new HashSet<string>();
+        static HashSet<string> down = new HashSet<string>(), up = new HashSet<string>();
         public static Vector3 mousePosition;
 
         /// <summary>Host side: sets an axis until it is set again.</summary>
         public static void SetAxis(string name, float value) { axes[name] = value; }
-        /// <summary>Host side: holds or releases a button from the next frame on.</summary>
-        public static void SetButton(string name, bool pressed) { if (pressed) held.Add(name); else held.Remove(name); }
+        /// <summary>Host side: presses or releases a button; the next frame sees it go down or up.</summary>
+        public static void SetButton(string name, bool press)
+        {
+            if (press && held.Add(name)) pressed.Add(name);
+            if (!press && held.Remove(name)) released.Add(name);
+        }
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
-            down.UnionWith(held.Except(before));
-            up.UnionWith(before.Except(held));
-            before.Clear(); before.UnionWith(held);
+            down = new HashSet<string>(pressed);
+            up = new HashSet<string>(released);
+            pressed.Clear();
+            released.Clear();
         }
 
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }

@@ -104,7 +104,7 @@ namespace UnityEngine
         }
 
 
-        /// <summary>Finds the contacts that began or ended and sends their messages; mouse enter and exit too.</summary>
+        /// <summary>Finds the contacts that ended or began and sends their messages, exits first; mouse enter and exit too.</summary>
         internal static void Step()
         {
             List<Collider2D> all = All().ToList();
@@ -116,17 +116,17 @@ namespace UnityEngine
                     if (min[i].x <= max[j].x && min[j].x <= max[i].x && min[i].y <= max[j].y && min[j].y <= max[i].y
                         && !ReferenceEquals(all[i].gameObject, all[j].gameObject) && !ignored.Contains((all[i], all[j])))
                         now.Add((all[i], all[j]));
-            foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList())
-            {
-                bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
-                Deliver(pair.Item1, pair.Item2, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger, true);
-                Deliver(pair.Item2, pair.Item1, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger, true);
-            }
             foreach (var pair in contacts.Where(p => !now.Contains(p)).ToList())
             {
                 bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
                 Deliver(pair.Item1, pair.Item2, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger, false);
                 Deliver(pair.Item2, pair.Item1, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger, false);
+            }
+            foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList())
+            {
+                bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
+                Deliver(pair.Item1, pair.Item2, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger, true);
+                Deliver(pair.Item2, pair.Item1, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger, true);
             }
             contacts = now;
 
@@ -134,8 +134,8 @@ namespace UnityEngine
             if (cam == null) return;
             Vector2 mouse = cam.ScreenToWorldPoint(Input.mousePosition);
             HashSet<Collider2D> over = new HashSet<Collider2D>(all.Where(c => c.OverlapPoint(mouse)));
-            foreach (Collider2D c in over.Where(c => !underMouse.Contains(c))) Engine.SendToObject(c.gameObject, "OnMouseEnter", null);
-            foreach (Collider2D c in underMouse.Where(c => !over.Contains(c) && c)) Engine.SendToObject(c.gameObject, "OnMouseExit", null);
+            foreach (Collider2D c in over.Where(c => !underMouse.Contains(c))) Engine.SendToObject(c.gameObject, "OnMouseEnter");
+            foreach (Collider2D c in underMouse.Where(c => !over.Contains(c) && c)) Engine.SendToObject(c.gameObject, "OnMouseExit");
             underMouse = over;
         }
 

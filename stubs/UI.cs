@@ -13,5 +13,5 @@ namespace UnityEngine.UI
 
     public class Image : Graphic { public Sprite sprite; }
     public class RawImage : Graphic { }
-    public class Text : Graphic { public string text = ""; }
+    public class Text : Graphic { }
 }

@@ -23,6 +23,15 @@ static class Game
     /// <summary>One line of typed input, as the program reads it.</summary>
     public static void Run(string line) { Program.Step(line); }
 
+    /// <summary>Runs frames until done, at most so many; gives how many it ran.</summary>
+    public static int Until(Func<bool> done, int most)
+    {
+        int frames = 0;
+        for (; !done() && frames < most; frames++) Run("");
+        Assert.True(done(), "not done in " + most + " frames");
+        return frames;
+    }
+
     /// <summary>Pushes the stick for so many frames, then lets it go.</summary>
     public static void Walk(float x, float y, int frames)
     {
@@ -33,7 +42,7 @@ static class Game
     public static GameObject Find(string name) { return GameObject.Find(name); }
     public static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
     public static Player Ingrid { get { return Get<Player>("Ingrid"); } }
-    public static GameScreen Screen { get { return Get<GameScreen>("Canvas"); } }
+    public static GameScreen Hud { get { return Get<GameScreen>("Canvas"); } }
 
     /// <summary>Puts her at a place of the map; the next frame sees her there.</summary>
     public static void Place(float x, float y)
