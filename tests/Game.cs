@@ -39,6 +39,15 @@ static class Game
         Run("LeftJoystickX=0 LeftJoystickY=0");
     }
 
+    /// <summary>Goes to a note, reads it with A and puts it away with B.</summary>
+    public static void Read(float x, float y)
+    {
+        Place(x, y);
+        Run("");
+        Run("A");
+        Run("B");
+    }
+
     public static GameObject Find(string name) { return GameObject.Find(name); }
     public static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
     public static Player Ingrid { get { return Get<Player>("Ingrid"); } }

@@ -312,13 +312,7 @@ public class JobTests
     public void KeypadTakesTheCodeAndWinsTheLevel()
     {
         Load("Level3");
-        Place(3, 4);
-        Run("");
-        Run("A");
-        Run("B");
-        Place(3, 32);
-        Run("");
-        Run("A");
+        Keypad.Open();
         Assert.True(Ingrid.keypad);
         Run("LeftJoystickX=1 40");
         Assert.Equal(4f, Find("Keypad Cursor").transform.position.x, 1);
@@ -328,13 +322,16 @@ public class JobTests
         Assert.Equal("EndingCutscene", Application.loadedLevelName);
     }
 
-    [Fact]
-    public void FinishWinsAndLoadsTheNextScene()
+    [Theory]
+    [InlineData("tutorial", "TransitionOne")]
+    [InlineData("Level1", "TransitionTwo")]
+    [InlineData("Level3", "EndingCutscene")]
+    public void FinishWinsAndLoadsTheNextScene(string level, string next)
     {
-        Load("tutorial");
+        Load(level);
         Place(14, 20);
         Walk(1, 0, 30);
-        Assert.Equal("TransitionOne", Application.loadedLevelName);
+        Assert.Equal(next, Application.loadedLevelName);
     }
 
     [Fact]
@@ -369,6 +366,15 @@ public class JobTests
 
 static class Keypad
 {
+    /// <summary>Reads a number note first, as she would, then opens the keypad at story9.</summary>
+    public static void Open()
+    {
+        Read(3, 4);
+        Place(3, 32);
+        Run("");
+        Run("A");
+    }
+
     /// <summary>Puts the keypad cursor on a digit and presses A.</summary>
     public static void Press(char digit)
     {

@@ -73,13 +73,7 @@ public class RuleTests
     public void KeypadClearsAWrongCodeAndWhenLeft()
     {
         Load("Level3");
-        Place(3, 4);
-        Run("");
-        Run("A");
-        Run("B");
-        Place(3, 32);
-        Run("");
-        Run("A");
+        Keypad.Open();
         foreach (char digit in "1234") Keypad.Press(digit);
         Run("40");
         Assert.Equal("Level3", Application.loadedLevelName);
@@ -228,13 +222,7 @@ public class RuleTests
     public void NumberNotesOpenTheirDoorsAndAllFourShowTheHint()
     {
         Load("Level3");
-        foreach (var (x, y) in new[] { (3, 4), (6, 0), (6, 4) })
-        {
-            Place(x, y);
-            Run("");
-            Run("A");
-            Run("B");
-        }
+        foreach (var (x, y) in new[] { (3, 4), (6, 0), (6, 4) }) Read(x, y);
         Assert.Equal(3, Ingrid.textToShow);
         Place(10.5f, 4);
         Walk(1, 0, 120);
@@ -242,10 +230,7 @@ public class RuleTests
         Assert.True(Get<SpriteRenderer>("9 door L Open L").enabled);
         Assert.InRange(Find("Ingrid").transform.position.x, 14f, 14.5f);
         Assert.False(Showing("hint"));
-        Place(9, 4);
-        Run("");
-        Run("A");
-        Run("B");
+        Read(9, 4);
         Assert.True(Showing("hint"));
         Place(13.5f, 4);
         Walk(1, 0, 60);
