@@ -179,9 +179,7 @@ public static class Scenes
         Player player = Ingrid(false);
 
         // y 0: the walk of the example input.
-        GameObject firstHide = Spot("First hide", 3, 0, "Hiding Spot");
-        firstHide.AddComponent<SpriteRenderer>().sortingOrder = 4;
-        Make("Base", 3, -0.5f, firstHide);
+        HidingSpot("First hide", 3, 0);
         Spot("story6", 6, 0, "Story");
         Spot("pliers", 9, 0, "Pick up");
         Solid("wired gate", 12, 0);
@@ -283,6 +281,7 @@ public static class Scenes
         Stationary("wolf walking_5", 20, 80, true);
 
         EnemyAI random = Patrol("RandomEnemy", 0, 100, 2, 0);
+        HidingSpot("Crate", 4.5f, 100);
         DynamicMesh cone = random.transform.FindChild("Cone").gameObject.AddComponent<DynamicMesh>();
         cone.Radius = cone.Max_Distance_from_Player = 3;
         cone.Angle = 30;
@@ -325,6 +324,14 @@ public static class Scenes
             GameObject number = Spot(digit.ToString(), 2 + 2 * digit, -100, "Keypad Number");
             number.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
         }
+    }
+
+    /// <summary>A hiding spot with a Base child, which gives the height she is drawn against.</summary>
+    static void HidingSpot(string name, float x, float y)
+    {
+        GameObject spot = Spot(name, x, y, "Hiding Spot");
+        spot.AddComponent<SpriteRenderer>().sortingOrder = 4;
+        Make("Base", x, y - 0.5f, spot);
     }
 
     static HandleCollisions collisionsOf(Player player) { return player.GetComponent<HandleCollisions>(); }

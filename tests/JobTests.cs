@@ -126,6 +126,13 @@ public class JobTests
         Run("A");
         Run("10");
         Assert.False(Showing("hide"));
+        Place(4.5f, 100);
+        Run("");
+        Run("A");
+        Run("200");
+        Assert.False(Ingrid.gameOver);
+        Run("A");
+        Until(() => Ingrid.gameOver, 200);
     }
 
     [Fact]
@@ -155,6 +162,10 @@ public class JobTests
         Assert.False(Ingrid.inventory.containsItem("pliers"));
         Assert.True(Hud.eventCue.enabled);
         Assert.InRange(Until(() => !Hud.eventCue.enabled, 150), 60, 120);
+        Place(2, 8);
+        Walk(1, 0, 30);
+        Run("A");
+        Assert.True(Hud.textBoxes[2].enabled);
         Place(11, 8);
         Walk(1, 0, 30);
         Run("A");
@@ -243,6 +254,7 @@ public class JobTests
         Run("60");
         Assert.Equal(6f, guard.transform.position.x, 2);
         Assert.True(guard.GetComponent<EnemyAI>().isPause());
+        Assert.Equal("idle right", guard.GetComponent<SpriteRenderer>().sprite.name);
         Place(2, 20);
         Walk(1, 0, 10);
         Place(3, 60);
@@ -277,7 +289,10 @@ public class JobTests
         Assert.True(Find("Sound1").GetComponent<SpriteRenderer>().enabled);
         Run("LeftJoystickX=-1 6");
         Assert.True(Find("Sound2").GetComponent<SpriteRenderer>().enabled);
-        Run("LeftJoystickX=1 10");
+        Run("LeftJoystickX=1 5");
+        Assert.True(Find("Sound3").GetComponent<SpriteRenderer>().enabled);
+        Assert.False(Find("Sound2").GetComponent<SpriteRenderer>().enabled);
+        Run("LeftJoystickX=1 5");
         Assert.True(Ingrid.caughtByCop);
     }
 
