@@ -114,7 +114,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         internal override bool Alive { get { return !destroyed && gameObject; } }
         public bool CompareTag(string t) { return gameObject.CompareTag(t); }
