@@ -222,11 +222,12 @@ public static class Scenes
         Solid("locked hatch", 12, 16, "Finish");
 
         // y 20: checkpoints and the finish; the second flower was opened before.
+        HandleCollisions collisions = player.GetComponent<HandleCollisions>();
         for (int i = 0; i < 2; i++)
         {
             GameObject checkpoint = Spot("Checkpoint " + (i + 1), 3 + 6 * i, 20, "Checkpoint");
             GameObject flower = Make("Flower " + (i + 1), 3 + 6 * i, 20, checkpoint, "flower");
-            flower.AddComponent<SpriteRenderer>().sprite = i == 0 ? collisionsOf(player).closedFlower : collisionsOf(player).openFlower;
+            flower.AddComponent<SpriteRenderer>().sprite = i == 0 ? collisions.closedFlower : collisions.openFlower;
             flower.AddComponent<Animator>();
             flower.AddComponent<FlowerFade>().fadeAmount = 0.02f;
         }
@@ -333,8 +334,6 @@ public static class Scenes
         spot.AddComponent<SpriteRenderer>().sortingOrder = 4;
         Make("Base", x, y - 0.5f, spot);
     }
-
-    static HandleCollisions collisionsOf(Player player) { return player.GetComponent<HandleCollisions>(); }
 
     /// <summary>A guard's own parts: sprite, Enemy, collider, cone, sound radius and sound meter.</summary>
     static GameObject Guard(string name, float x, float y, bool stationary, string cone)

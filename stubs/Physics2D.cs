@@ -116,18 +116,8 @@ namespace UnityEngine
                     if (min[i].x <= max[j].x && min[j].x <= max[i].x && min[i].y <= max[j].y && min[j].y <= max[i].y
                         && !ReferenceEquals(all[i].gameObject, all[j].gameObject) && !ignored.Contains((all[i], all[j])))
                         now.Add((all[i], all[j]));
-            foreach (var pair in contacts.Where(p => !now.Contains(p)).ToList())
-            {
-                bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
-                Deliver(pair.Item1, pair.Item2, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger, false);
-                Deliver(pair.Item2, pair.Item1, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger, false);
-            }
-            foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList())
-            {
-                bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
-                Deliver(pair.Item1, pair.Item2, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger, true);
-                Deliver(pair.Item2, pair.Item1, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger, true);
-            }
+            Report(contacts.Where(p => !now.Contains(p)).ToList(), false);
+            Report(now.Where(p => !contacts.Contains(p)).ToList(), true);
             contacts = now;
 
             Camera cam = Camera.main;
@@ -137,6 +127,17 @@ namespace UnityEngine
             foreach (Collider2D c in over.Where(c => !underMouse.Contains(c))) Engine.SendToObject(c.gameObject, "OnMouseEnter");
             foreach (Collider2D c in underMouse.Where(c => !over.Contains(c) && c)) Engine.SendToObject(c.gameObject, "OnMouseExit");
             underMouse = over;
+        }
+
+        static void Report(List<(Collider2D, Collider2D)> pairs, bool entering)
+        {
+            foreach (var pair in pairs)
+            {
+                bool trigger = pair.Item1.isTrigger || pair.Item2.isTrigger;
+                string message = (trigger ? "OnTrigger" : "OnCollision") + (entering ? "Enter2D" : "Exit2D");
+                Deliver(pair.Item1, pair.Item2, message, trigger, entering);
+                Deliver(pair.Item2, pair.Item1, message, trigger, entering);
+            }
         }
 
         static void Deliver(Collider2D self, Collider2D other, string message, bool trigger, bool entering)
