@@ -79,7 +79,10 @@ public static class Scenes
         xbox.player = player;
         Spot("Play", 3, 0);
         Spot("Quit", 3, -2);
-        Canvas(player);
+        // The menu holds the Canvas with its images hidden and no objective bubble.
+        GameScreen screen = Canvas(player);
+        foreach (Graphic g in screen.GetComponentsInChildren<Graphic>()) g.enabled = false;
+        screen.objectiveBubble = null;
     }
 
     static void Cutscene()
@@ -88,7 +91,7 @@ public static class Scenes
         Ingrid(true);
         GameObject movie = Make("Movie", 0, 0);
         movie.AddComponent<PlayVideo>().movTexture = new MovieTexture { name = "movie", duration = 3 };
-        movie.AddComponent<AudioSource>();
+        movie.AddComponent<AudioSource>().clip = new AudioClip { name = "movie sound" };
         AnimatedGifDrawer loading = Make("Loading", 0, 0).AddComponent<AnimatedGifDrawer>();
         loading.loadingGifPath = Path.Combine(AppContext.BaseDirectory, "loading.gif");
         loading.drawPosition = new Vector2(10, 10);
@@ -129,7 +132,7 @@ public static class Scenes
     }
 
     /// <summary>The Canvas with GameScreen; each UI field gets an element named after it.</summary>
-    static void Canvas(Player player)
+    static GameScreen Canvas(Player player)
     {
         GameObject canvas = Make("Canvas", 0, 0);
         canvas.AddComponent<Canvas>();
@@ -167,6 +170,7 @@ public static class Scenes
         screen.fearMid = new AudioClip { name = "fearMid" };
         screen.fearMax = new AudioClip { name = "fearMax" };
         screen.dying = new AudioClip { name = "dying" };
+        return screen;
     }
 
     /// <summary>
@@ -197,8 +201,8 @@ public static class Scenes
             Box<EdgeCollider2D>(door, false).enabled = false;
             if (open == "21 door L Open") Box<BoxCollider2D>(Make("21 door L Open inside", 60, 4, door), false).enabled = false;
         }
-        Box<EdgeCollider2D>(Make("9 Locked Door SFX", 64, 4), false);
-        Box<EdgeCollider2D>(Make("21 Locked Door SFX", 68, 4), false);
+        LockedSound("9 Locked Door SFX", 11, 4);
+        LockedSound("21 Locked Door SFX", 14, 4);
 
         // y 8 to 16: items, breakables and locked things.
         Spot("Hammer", 3, 8, "Pick up");
@@ -207,11 +211,11 @@ public static class Scenes
         Spot("House Key", 12, 8, "Pick up");
         Solid("Locked Door", 15, 8);
         Make("House", 60, 8).AddComponent<SpriteRenderer>();
-        Box<EdgeCollider2D>(Make("Locked Door SFX", 64, 8), false);
+        LockedSound("Locked Door SFX", 14, 8);
         Spot("Disease Key", 3, 12, "Pick up");
         Solid("Disease Door Closed", 6, 12);
         Make("Disease Door Open", 60, 12).AddComponent<SpriteRenderer>().enabled = false;
-        Box<EdgeCollider2D>(Make("Disease Locked Door SFX", 64, 12), false);
+        LockedSound("Disease Locked Door SFX", 5, 12);
         Spot("Office 3 key", 9, 12, "Pick up");
         Solid("locked office door", 12, 12, "Locked door");
         Spot("Cure key", 15, 12, "Pick up");
@@ -221,13 +225,13 @@ public static class Scenes
         Spot("Hatch key", 9, 16, "Pick up");
         Solid("locked hatch", 12, 16, "Finish");
 
-        // y 20: checkpoints and the finish; the second flower was opened before.
+        // y 20: checkpoints and the finish.
         HandleCollisions collisions = player.GetComponent<HandleCollisions>();
         for (int i = 0; i < 2; i++)
         {
             GameObject checkpoint = Spot("Checkpoint " + (i + 1), 3 + 6 * i, 20, "Checkpoint");
             GameObject flower = Make("Flower " + (i + 1), 3 + 6 * i, 20, checkpoint, "flower");
-            flower.AddComponent<SpriteRenderer>().sprite = i == 0 ? collisions.closedFlower : collisions.openFlower;
+            flower.AddComponent<SpriteRenderer>().sprite = collisions.closedFlower;
             flower.AddComponent<Animator>();
             flower.AddComponent<FlowerFade>().fadeAmount = 0.02f;
         }
@@ -266,7 +270,7 @@ public static class Scenes
         wolfBlink blink = dog.AddComponent<wolfBlink>();
         blink.openWolf = Art("wolf open");
         blink.closedWolf = Art("wolf closed");
-        Box<BoxCollider2D>(Make("Sign", 50, 8), false).gameObject.AddComponent<MouseHover>();
+        Box<BoxCollider2D>(Make("Sign", -6, 3), false).gameObject.AddComponent<MouseHover>();
 
         // The guards.
         Patrol("Guard", 0, 60, 2, 4);
@@ -283,7 +287,10 @@ public static class Scenes
 
         EnemyAI random = Patrol("RandomEnemy", 0, 100, 2, 0);
         HidingSpot("Crate", 4.5f, 100);
-        DynamicMesh cone = random.transform.FindChild("Cone").gameObject.AddComponent<DynamicMesh>();
+        GameObject ownCone = Make("Dynamic Cone", 0, 100, random.gameObject);
+        ownCone.AddComponent<MeshFilter>();
+        ownCone.AddComponent<MeshRenderer>();
+        DynamicMesh cone = ownCone.AddComponent<DynamicMesh>();
         cone.Radius = cone.Max_Distance_from_Player = 3;
         cone.Angle = 30;
         cone.speed = 2;
@@ -302,12 +309,15 @@ public static class Scenes
         lampMesh.pathStartPoint = Make("Lamp path 0", 20, 100).transform;
         lampMesh.pathEndPoint = Make("Lamp path 1", 23, 100).transform;
 
-        GameObject boss = Make("Boss", 0, 140, null, "Enemy");
-        boss.AddComponent<SpriteRenderer>();
-        Box<BoxCollider2D>(boss, true);
-        Boss_Controller bossController = boss.AddComponent<Boss_Controller>();
-        bossController.Speed = 1;
-        bossController.spawnLocations = new[] { Make("Boss spawn 0", 0, 140).transform, Make("Boss spawn 1", 5, 140).transform };
+        if (Application.loadedLevelName == "Level3")
+        {
+            GameObject boss = Make("Boss", 0, 140, null, "Enemy");
+            boss.AddComponent<SpriteRenderer>();
+            Box<BoxCollider2D>(boss, true);
+            Boss_Controller bossController = boss.AddComponent<Boss_Controller>();
+            bossController.Speed = 1;
+            bossController.spawnLocations = new[] { Make("Boss spawn 0", 0, 140).transform, Make("Boss spawn 1", 5, 140).transform };
+        }
 
         // The keypad, far below: the cursor and a row of digits.
         GameObject cursor = Make("Keypad Cursor", 0, -100);
@@ -325,6 +335,16 @@ public static class Scenes
             GameObject number = Spot(digit.ToString(), 2 + 2 * digit, -100, "Keypad Number");
             number.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
         }
+    }
+
+    /// <summary>The sound of a locked door, a trigger in front of it that plays every time.</summary>
+    static void LockedSound(string name, float x, float y)
+    {
+        GameObject sfx = Make(name, x, y, null, "SFX");
+        Box<EdgeCollider2D>(sfx, true);
+        PlayAudio locked = sfx.AddComponent<PlayAudio>();
+        locked.source = sfx.AddComponent<AudioSource>();
+        locked.source.clip = locked.clip = new AudioClip { name = "locked" };
     }
 
     /// <summary>A hiding spot with a Base child, which gives the height she is drawn against.</summary>

@@ -579,6 +579,7 @@ public class GameScreen : MonoBehaviour {
         numbersEnteredKeypad[i].enabled = false;
       }
       cursor.GetComponent<XboxController>().numbersEntered = 0;
+      cursor.GetComponent<XboxController>().code = String.Empty;
      }
     }
   }

@@ -270,6 +270,7 @@ public class HandleCollisions : MonoBehaviour {
 				flower_animator.ResetTrigger("not_active");
 				flower_animator.SetTrigger("active");
 				other.gameObject.GetComponentInChildren<FlowerFade>().active = true;
+				other.gameObject.GetComponentInChildren<SpriteRenderer>().sprite = openFlower;
 				other.gameObject.GetComponentInChildren<SpriteRenderer>().color = new Color (flowerColor.r, flowerColor.g, flowerColor.b, 0.85f);
 			}
 			player.checkPointLocation = other.transform.position;

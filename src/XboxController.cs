@@ -34,7 +34,7 @@ public class XboxController : MonoBehaviour {
 	private float jumpPower = 15.0f;
 	private float gravity = 40.0f;
 	public int numbersEntered;
-	private string code;
+	public string code;
 	private GameScreen gui;
 	public Sprite[] numbersForKeypad;
 	private int keypadTime;

@@ -14,6 +14,7 @@ public class JobTests
     public void MenuCursorPlaysQuitsAndStaysInView()
     {
         Load("MainMenu");
+        Assert.False(Showing("locked") || Showing("objectiveBubble"));
         Walk(-1, 0, 150);
         Assert.Equal(Camera.main.ViewportToWorldPoint(Vector3.zero).x, Find("Cursor").transform.position.x, 2);
         Walk(1, 0, 200);
@@ -34,7 +35,7 @@ public class JobTests
     {
         Load("TransitionOne");
         Assert.True(UnityEngine.Screen.fullScreen);
-        Assert.True(Get<AudioSource>("Movie").isPlaying);
+        Assert.Equal("movie sound", Get<AudioSource>("Movie").played.Single().name);
         Assert.Contains(GUI.drawn, d => d.texture.name == "movie" && d.rect.width == UnityEngine.Screen.width);
         Run("80");
         Assert.Equal("TransitionOne", Application.loadedLevelName);
@@ -234,13 +235,16 @@ public class JobTests
         Load("tutorial");
         Place(2, 20);
         Walk(1, 0, 30);
-        Animator flower = Get<Animator>("Flower 1");
-        Assert.True(Triggered(flower, "active"));
         Assert.True(Get<FlowerFade>("Flower 1").active);
+        Assert.Equal("open flower", Get<SpriteRenderer>("Flower 1").sprite.name);
+        Walk(1, 0, 180);
+        Animator flower = Get<Animator>("Flower 2");
+        Assert.True(Triggered(flower, "active"));
         Assert.Contains(Ingrid.GetComponent<HandleCollisions>().audioFlower, Ingrid.source.played);
-        Assert.True(Triggered(Get<Animator>("Flower 2"), "not_active"));
-        Assert.Equal("closed flower", Get<SpriteRenderer>("Flower 2").sprite.name);
-        Assert.Equal(new Vector3(3, 20, 0), Ingrid.checkPointLocation);
+        Assert.True(Triggered(Get<Animator>("Flower 1"), "not_active"));
+        Assert.Equal("closed flower", Get<SpriteRenderer>("Flower 1").sprite.name);
+        Assert.Equal("open flower", Get<SpriteRenderer>("Flower 2").sprite.name);
+        Assert.Equal(new Vector3(9, 20, 0), Ingrid.checkPointLocation);
     }
 
     [Fact]
@@ -300,7 +304,7 @@ public class JobTests
     public void LightConeTurnsWithItsGuardAndCatchesHerInside()
     {
         Load("tutorial");
-        Transform cone = Find("RandomEnemy").transform.FindChild("Cone");
+        Transform cone = Find("RandomEnemy").transform.FindChild("Dynamic Cone");
         Assert.Equal(6, cone.GetComponent<MeshFilter>().mesh.vertices.Length);
         Run("");
         Assert.Equal(90f, Mathf.Round(cone.localEulerAngles.y));
@@ -356,8 +360,7 @@ public class JobTests
         Light flicker = Get<Light>("Flicker");
         Run("");
         Assert.False(flicker.enabled);
-        Run("16");
-        Assert.True(flicker.enabled);
+        Until(() => flicker.enabled, 16);
         Assert.Equal("wolf open", Get<SpriteRenderer>("Sleeping dog").sprite.name);
         Until(() => Get<SpriteRenderer>("Sleeping dog").sprite.name == "wolf closed", 300);
         Assert.NotEqual(28f, Find("TeddyBearSpecial").transform.position.y);
@@ -366,9 +369,16 @@ public class JobTests
         Walk(-1, 0, 60);
         Walk(1, 0, 60);
         Assert.Single(Get<AudioSource>("Creak").played);
+        AudioSource locked = Get<AudioSource>("9 Locked Door SFX");
+        Place(10, 4);
+        Walk(1, 0, 60);
+        int bump = locked.played.Count;
+        Walk(-1, 0, 60);
+        Walk(1, 0, 60);
+        Assert.True(bump > 0 && locked.played.Count == 2 * bump);
         StringWriter log = new StringWriter();
         Console.SetOut(log);
-        Run("mouse=" + (640 + 50 * 72) + "," + (360 + 8 * 72));
+        Run("mouse=" + (640 - 6 * 72) + "," + (360 + 3 * 72));
         Run("mouse=0,0");
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         Assert.Contains("mouse is on it", log.ToString());

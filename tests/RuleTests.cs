@@ -83,6 +83,12 @@ public class RuleTests
         Assert.False(Ingrid.keypad || Find("Keypad Cursor").GetComponent<Image>().enabled);
         Assert.DoesNotContain(Hud.numbersEnteredKeypad, digit => digit.enabled);
         Assert.Equal(0, Get<XboxController>("Keypad Cursor").numbersEntered);
+        Find("Keypad Cursor").transform.position = new Vector3(0, -100, 0);
+        Run("");
+        Run("A");
+        foreach (char digit in "2608") Keypad.Press(digit);
+        Run("40");
+        Assert.Equal("EndingCutscene", Application.loadedLevelName);
     }
 
     [Fact]
