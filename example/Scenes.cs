@@ -201,8 +201,8 @@ public static class Scenes
             Box<EdgeCollider2D>(door, false).enabled = false;
             if (open == "21 door L Open") Box<BoxCollider2D>(Make("21 door L Open inside", 60, 4, door), false).enabled = false;
         }
-        LockedSound("9 Locked Door SFX", 11, 4);
-        LockedSound("21 Locked Door SFX", 14, 4);
+        Sound<EdgeCollider2D>("9 Locked Door SFX", 11, 4, "locked");
+        Sound<EdgeCollider2D>("21 Locked Door SFX", 14, 4, "locked");
 
         // y 8 to 16: items, breakables and locked things.
         Spot("Hammer", 3, 8, "Pick up");
@@ -211,11 +211,11 @@ public static class Scenes
         Spot("House Key", 12, 8, "Pick up");
         Solid("Locked Door", 15, 8);
         Make("House", 60, 8).AddComponent<SpriteRenderer>();
-        LockedSound("Locked Door SFX", 14, 8);
+        Sound<EdgeCollider2D>("Locked Door SFX", 14, 8, "locked");
         Spot("Disease Key", 3, 12, "Pick up");
         Solid("Disease Door Closed", 6, 12);
         Make("Disease Door Open", 60, 12).AddComponent<SpriteRenderer>().enabled = false;
-        LockedSound("Disease Locked Door SFX", 5, 12);
+        Sound<EdgeCollider2D>("Disease Locked Door SFX", 5, 12, "locked");
         Spot("Office 3 key", 9, 12, "Pick up");
         Solid("locked office door", 12, 12, "Locked door");
         Spot("Cure key", 15, 12, "Pick up");
@@ -241,11 +241,7 @@ public static class Scenes
         Spot("textBox2", 3, 24);
         Spot("Fear cue", 6, 24);
         Spot("textBox5", 9, 24);
-        GameObject sfx = Spot("Creak", 12, 24, "SFX");
-        PlayAudio creak = sfx.AddComponent<PlayAudio>();
-        creak.source = sfx.AddComponent<AudioSource>();
-        creak.source.clip = creak.clip = new AudioClip { name = "creak" };
-        creak.playOnce = true;
+        Sound<BoxCollider2D>("Creak", 12, 24, "creak").playOnce = true;
         GameObject layered = Spot("Tree", 15, 24, "Layered Object");
         layered.AddComponent<SpriteRenderer>().sortingOrder = 6;
 
@@ -337,14 +333,19 @@ public static class Scenes
         }
     }
 
-    /// <summary>The sound of a locked door, a trigger in front of it that plays every time.</summary>
-    static void LockedSound(string name, float x, float y)
+    /// <summary>
+    /// A sound effect: an "SFX" trigger whose PlayAudio plays the clip on its own AudioSource, every
+    /// time unless playOnce is set. A locked door's sound stands in front of it on an EdgeCollider2D,
+    /// which the code switches off once the door opens.
+    /// </summary>
+    static PlayAudio Sound<T>(string name, float x, float y, string clip) where T : Collider2D, new()
     {
         GameObject sfx = Make(name, x, y, null, "SFX");
-        Box<EdgeCollider2D>(sfx, true);
-        PlayAudio locked = sfx.AddComponent<PlayAudio>();
-        locked.source = sfx.AddComponent<AudioSource>();
-        locked.source.clip = locked.clip = new AudioClip { name = "locked" };
+        Box<T>(sfx, true);
+        PlayAudio sound = sfx.AddComponent<PlayAudio>();
+        sound.source = sfx.AddComponent<AudioSource>();
+        sound.source.clip = sound.clip = new AudioClip { name = clip };
+        return sound;
     }
 
     /// <summary>A hiding spot with a Base child, which gives the height she is drawn against.</summary>
