@@ -362,7 +362,8 @@ public static class Scenes
         GameObject guard = Make(name, x, y, null, "Enemy");
         guard.AddComponent<SpriteRenderer>();
         Enemy enemy = guard.AddComponent<Enemy>();
-        enemy.Animator = guard.AddComponent<Animator>();
+        // Enemy finds its own Animator; the inspector leaves the field empty.
+        guard.AddComponent<Animator>();
         enemy.idle_Up = Art("idle up");
         enemy.idle_Down = Art("idle down");
         enemy.idle_Left = Art("idle left");
@@ -431,6 +432,6 @@ public static class Scenes
         Flashlights light = Make("Flashlight", x, y, guard).AddComponent<Flashlights>();
         light.speed = 1.5f;
         light.Pause_Duration = 0.5f;
-        Make("Spot light", x, y, guard).AddComponent<LightRotation>().speed = 0.01f;
+        Make("Spot light", x, y, guard).AddComponent<LightRotation>().speed = 1.5f;
     }
 }

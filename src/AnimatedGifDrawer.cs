@@ -28,7 +28,8 @@ public class AnimatedGifDrawer : MonoBehaviour
         {
             gifImage.SelectActiveFrame(dimension, i);
             Bitmap frame = new Bitmap(gifImage.Width, gifImage.Height);
-            System.Drawing.Graphics.FromImage(frame).DrawImage(gifImage, Point.Empty);
+            using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(frame))
+                graphics.DrawImage(gifImage, Point.Empty);
 
             Texture2D frameTexture = new Texture2D(frame.Width, frame.Height);
             for (int x = 0; x < frame.Width; x++)
@@ -44,7 +45,9 @@ public class AnimatedGifDrawer : MonoBehaviour
             }
             frameTexture.Apply();
             gifFrames.Add(frameTexture);
+            frame.Dispose();
         }
+        gifImage.Dispose();
 
     }
 

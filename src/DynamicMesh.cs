@@ -348,11 +348,10 @@ public class DynamicMesh : MonoBehaviour
             {
                 // Cones without the LightOnOff tag are forced on here, so only blinking cones can
                 // spare the player.
-                lightOff = true;
+                lightOff = false;
             }
 
-            // lightOff true means the cone is lit; the name reads the other way round.
-            if(!player_script.isHiding && lightOff) //Only shows game over if the player is not hiding, and if the cone is turned on
+            if(!player_script.isHiding && !lightOff) //Only shows game over if the player is not hiding, and if the cone is turned on
             {
                 player_script.gameOver = true;
             }
@@ -373,16 +372,16 @@ public class DynamicMesh : MonoBehaviour
 
         waiting = false;
 
-        if(lightOff){
+        if(!lightOff){
             //Turns off the light cones
             this.GetComponent<MeshRenderer>().enabled = false;
             parent.GetComponentInChildren<Light>().enabled = false;
-            lightOff = false;
+            lightOff = true;
         }
         else{
             this.GetComponent<MeshRenderer>().enabled = true;
             parent.GetComponentInChildren<Light>().enabled = true;
-            lightOff = true;
+            lightOff = false;
         }
 
         

@@ -70,11 +70,9 @@ public class Enemy : MonoBehaviour
 
     void Start()
     {
-        // Reads the Animator field before GetComponent assigns it, so it must already be set in
-        // the Inspector or this throws.
-        lastSpeed = Animator.speed;
-
         this.Animator = this.GetComponent<Animator>();
+
+        lastSpeed = Animator.speed;
 
         x_pos = this.transform.position.x;
         y_pos = this.transform.position.y;

@@ -196,7 +196,7 @@ public class EnemyAI_Stationary : MonoBehaviour {
                 }
 
                 blinkIndex++;
-                StartCoroutine(timer(blinkingTime));
+                StartCoroutine(timer(blinkingTime, true));
             }
 
             distanceToPlayer = Vector3.Distance(transform.position, player.transform.position);
@@ -241,6 +241,12 @@ public class EnemyAI_Stationary : MonoBehaviour {
                             tempRotatingAngle = anglesFromPointsAndEnemy[index];
                             directionFacing = dirs[index];
                         }
+                        else if (isCircular && index < 0)
+                        {
+                            // Going back past the first point, the sweep goes on with the gap that
+                            // closes the loop.
+                            index = Path.Length - 1;
+                        }
                         else if (!isCircular)
                         {
                             if (index < 0)
@@ -263,7 +269,7 @@ public class EnemyAI_Stationary : MonoBehaviour {
                     }
 
                     pause = true;
-                    StartCoroutine(timer(Pause_Duration));
+                    StartCoroutine(timer(Pause_Duration, false));
                 }
 
                 if (Increment)
@@ -528,12 +534,12 @@ public class EnemyAI_Stationary : MonoBehaviour {
         myMesh.uv = uvs;
     }
 
-    IEnumerator timer(float time)
+    IEnumerator timer(float time, bool blink)
     {
         yield return new WaitForSeconds(time);
-        // The same coroutine serves blinking and the sweep pause. With blinking on and the cone
-        // off, it starts the next "on" phase; otherwise it ends the pause.
-        if (blinking && !on)
+        // The same coroutine serves blinking and the sweep pause. A blink timer starts the next
+        // "on" phase; a pause timer ends the pause.
+        if (blink)
         {
             if (blinkIndex == 1)
             {

@@ -90,7 +90,7 @@ public class Flashlights : MonoBehaviour {
                         if ( angle < 0.9f && angle > 0f)
                         {
                             float cal;
-                            cal = Mathf.Cos(angle) * Mathf.Rad2Deg;
+                            cal = Mathf.Acos(angle) * Mathf.Rad2Deg;
                             transform.rotation *= Quaternion.Euler((degreesToRotate - cal) * Vector3.right);
                         }
                         else if (angle < 0)

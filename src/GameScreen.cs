@@ -427,7 +427,7 @@ public class GameScreen : MonoBehaviour {
     fearCueStart = startTime;
     updateScrapbook(1, 2);
   }
-  if (foundNumbers && showedHint) {
+  if (foundNumbers && showedHint && hint.enabled) {
     if(fearCueStart + 3.0f <= startTime) {
        textBox = false;
        hint.enabled = false;
@@ -527,7 +527,7 @@ public class GameScreen : MonoBehaviour {
       var element = (Image)this.GetType().GetField(player.storyName).GetValue(this); 
       int num = 0;
       if((player.storyName.Equals("story9") && Application.loadedLevelName.Equals("Level3")) == false) {
-       if(element.enabled == true) {
+       if(element && element.enabled == true) {
         // The last digit of the name gives the note number. In Level3, notes 5 to 8 are keypad
         // numbers. Each one fills the next slot from 4 upward in the order found, then hides its
         // pickup.

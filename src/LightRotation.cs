@@ -22,8 +22,7 @@ public class LightRotation : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {            
-        // Needs a parent; the parent must carry EnemyAI_Stationary, or EnemyAI when that is
-        // missing or paused.
+        // Needs a parent carrying EnemyAI_Stationary or EnemyAI.
         parent = transform.parent.gameObject;
         //The count set to 0 degrees
         count = 0f;
@@ -40,12 +39,10 @@ public class LightRotation : MonoBehaviour
             //Grabs the number of degrees to rotate
             degreesToRotate = parent.GetComponent<EnemyAI_Stationary>().degreesToRotate();
 
-        // count is not reset in the shown code, so once it passes degreesToRotate the cone stops
-        // stepping.
+        // count is reset while the parent pauses, so each sweep turns the cone by degreesToRotate.
         if (count <= degreesToRotate)
         {
-            // speed is added both to count and to the raw quaternion x, so it is a per-frame step,
-            // not scaled by Time.deltaTime.
+            // speed is degrees per frame, not scaled by Time.deltaTime.
             count += speed;
    
             //If we are incrementing we are rotating to the right
@@ -53,9 +50,7 @@ public class LightRotation : MonoBehaviour
             {
                 //Rotate to the right
                 Quaternion rot = this.GetComponent<Transform>().rotation;
-                // Builds the quaternion component by component with w forced to 0; Unity
-                // normalizes it when assigned, so the resulting turn is not speed degrees.
-                rot = new Quaternion(rot.x + speed, rot.y, rot.z, 0.0f);
+                rot = rot * Quaternion.Euler(speed * Vector3.right);
                 this.GetComponent<Transform>().rotation = rot;
             }
             //If we are not incrementing, we are rotating to the left
@@ -63,15 +58,17 @@ public class LightRotation : MonoBehaviour
             {
                 //Rotate to the left
                 Quaternion rot = this.GetComponent<Transform>().rotation;
-                rot = new Quaternion(rot.x - speed, rot.y, rot.z, 0.0f);
+                rot = rot * Quaternion.Euler(-speed * Vector3.right);
                 this.GetComponent<Transform>().rotation = rot;
             }
         }
         }
         else{
+            count = 0f;
 
             //This is for the enemyAI script, and will still be used for the boss enemy
-            parentFacing = parent.GetComponent<EnemyAI>().getDirectionFacing();
+            if(parent.GetComponent<EnemyAI>() != null)
+                parentFacing = parent.GetComponent<EnemyAI>().getDirectionFacing();
 
         }
 

@@ -125,9 +125,7 @@ public class Player : MonoBehaviour
         }
 		else if(source && source.isPlaying) 
 		{
-            // Pause and an open scrapbook are not checked here, so a clip already playing keeps
-            // playing through them.
-            if(isSneaking || isHiding || !moving || interacting)
+            if(isSneaking || isHiding || !moving || interacting || pause || scrapbookOpen)
             {
 				source.Stop();
             }

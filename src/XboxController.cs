@@ -88,16 +88,19 @@ public class XboxController : MonoBehaviour {
 		particleEffects = GameObject.FindGameObjectsWithTag("ParticleEffect");
 		index = 1;
 		// The running controller is kept here so releasing B can restore it after sneaking.
-		run = anim.runtimeAnimatorController;
-		sneak = GameObject.Find("OtherAnimator").GetComponent<Animator>().runtimeAnimatorController;
+		if(!isCursor){
+			run = anim.runtimeAnimatorController;
+			sneak = GameObject.Find("OtherAnimator").GetComponent<Animator>().runtimeAnimatorController;
+		}
 
 	}
 
 	void Update(){
 		characterController.enabled = true;
-		movementVector.x = Input.GetAxis("LeftJoystickX") * movementSpeedX;
+		// The stick's own deflection; the movement speeds scale it where she moves.
+		movementVector.x = Input.GetAxis("LeftJoystickX");
 		// Stick Y is inverted so pushing up gives positive y.
-		movementVector.y = Input.GetAxis("LeftJoystickY")  * movementSpeedY * -1.0f;
+		movementVector.y = Input.GetAxis("LeftJoystickY") * -1.0f;
 		time = (int)Time.timeSinceLevelLoad;//scene timer to keep track of when to accept input
 			
 		// startTime climbs at most one whole second per frame toward the level timer; the keypad
@@ -217,7 +220,7 @@ public class XboxController : MonoBehaviour {
 		//player will not move if a minigame is being played or if a text is occurring
 		if(  !gameObject.name.Equals("Keypad Cursor") && !player.isHiding && !player.pause && !unhiding && (player.beingConsumedByFear || !player.gameOver) && (!player.interacting && !player.scrapbookOpen)){
 				
-			characterController.Move(movementVector * Time.deltaTime);
+			characterController.Move(Vector3.Scale(movementVector, new Vector3(movementSpeedX, movementSpeedY, 0.0f)) * Time.deltaTime);
 				
 		}
 			
@@ -338,7 +341,7 @@ public class XboxController : MonoBehaviour {
 	/// </summary>
 	public void keypad(){
 		// The keypad keeps the text box hidden every frame.
-		characterController.Move(movementVector * Time.deltaTime);
+		characterController.Move(Vector3.Scale(movementVector, new Vector3(movementSpeedX, movementSpeedY, 0.0f)) * Time.deltaTime);
 		player.textBox = false;
 		if(Input.GetButtonDown("A")){
 			if(player.keypadNumber != null && numbersEntered < 4){
@@ -380,7 +383,7 @@ public class XboxController : MonoBehaviour {
 		}
 	}
 	public void mainmenu(){
-		characterController.Move(movementVector * Time.deltaTime);
+		characterController.Move(Vector3.Scale(movementVector, new Vector3(movementSpeedX, movementSpeedY, 0.0f)) * Time.deltaTime);
 		// These flags only record the choice for Player to act on.
 		if(Input.GetButtonDown("A")){
 			if(player.atPlay){

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,8 @@ using Xunit;
 /// <summary>Starts a scene as the program does and drives it with typed input.</summary>
 static class Game
 {
-    public static void Load(string scene)
+    /// <summary>Loads a scene; inspector, when given, sets fields before the scene's first frame.</summary>
+    public static void Load(string scene, Action inspector = null)
     {
         foreach (string axis in new[] { "LeftJoystickX", "LeftJoystickY", "Left Trigger", "Right Trigger" }) Input.SetAxis(axis, 0);
         foreach (string button in new[] { "A", "B", "Y", "Start", "Back" }) Input.SetButton(button, false);
@@ -17,6 +19,7 @@ static class Game
         UnityEngine.Random.source = new System.Random(1);
         Engine.scenes = Scenes.BuildList;
         Engine.Load(scene);
+        if (inspector != null) inspector();
         Engine.Frame(Program.FrameLength);
     }
 
@@ -46,6 +49,16 @@ static class Game
         Run("");
         Run("A");
         Run("B");
+    }
+
+    /// <summary>What the scripts print to standard error, their exceptions, while the action runs.</summary>
+    public static string Errors(Action action)
+    {
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        action();
+        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        return errors.ToString();
     }
 
     public static GameObject Find(string name) { return GameObject.Find(name); }

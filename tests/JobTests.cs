@@ -13,7 +13,7 @@ public class JobTests
     [Fact]
     public void MenuCursorPlaysQuitsAndStaysInView()
     {
-        Load("MainMenu");
+        Assert.Equal("", Errors(() => Load("MainMenu")));
         Assert.False(Showing("locked") || Showing("objectiveBubble"));
         Walk(-1, 0, 150);
         Assert.Equal(Camera.main.ViewportToWorldPoint(Vector3.zero).x, Find("Cursor").transform.position.x, 2);
@@ -84,12 +84,12 @@ public class JobTests
         Load("tutorial");
         Place(3, 56.5f);
         Run("B LeftJoystickX=1 30");
-        Assert.InRange(Find("Ingrid").transform.position.x, 3.4f, 3.45f);
+        Assert.Equal(3.4f, Find("Ingrid").transform.position.x, 3);
         Assert.Equal("Sneak", Ingrid.Animator.runtimeAnimatorController.name);
         Assert.False(Ingrid.noisy);
         Place(0, -4);
         Run("LeftJoystickX=1 30");
-        Assert.InRange(Find("Ingrid").transform.position.x, 0.95f, 1f);
+        Assert.Equal(1f, Find("Ingrid").transform.position.x, 3);
         Assert.Equal("Run", Ingrid.Animator.runtimeAnimatorController.name);
     }
 
@@ -147,6 +147,11 @@ public class JobTests
         Assert.Equal("tutorial page 3", Hud.scrapbook[0].GetComponentsInChildren<Image>()[2].sprite.name);
         Run("B");
         Assert.False(Showing("story6"));
+        // A note whose image the scene leaves unassigned stops nothing else on the screen.
+        Hud.story5 = null;
+        Read(3, 4);
+        Run("Start");
+        Assert.True(Showing("pause"));
     }
 
     [Fact]

@@ -61,6 +61,8 @@ public class RuleTests
     public void StickDirectionPicksTheWalkTrigger(float x, float y, string trigger)
     {
         Load("tutorial");
+        XboxController stick = Get<XboxController>("Ingrid Controller");
+        stick.movementSpeedX = stick.movementSpeedY = 2.5f;
         Place(0, -4);
         Run("LeftJoystickX=" + x + " LeftJoystickY=" + y + " 2");
         Assert.True(Triggered(Ingrid.Animator, trigger));
@@ -141,15 +143,41 @@ public class RuleTests
     {
         Load("tutorial");
         EnemyAI_Stationary guard = Get<EnemyAI_Stationary>("Watcher");
+        Transform spot = Find("Watcher").transform.FindChild("Spot light");
         Until(() => guard.isPause(), 80);
         Assert.InRange(Vector3.Angle(Vector3.right, guard.getDirectionFacing()), 88f, 90.1f);
-        Until(() => !guard.isPause(), 20);
+        Assert.InRange(Vector3.Angle(Vector3.up, spot.rotation * Vector3.up), 88f, 93f);
+        Assert.Equal("", Errors(() => Until(() => !guard.isPause(), 20)));
         Run("5");
         Assert.False(guard.Increment);
         Until(() => guard.isPause(), 80);
         Assert.InRange(Vector3.Angle(Vector3.right, guard.getDirectionFacing()), 0f, 2f);
         Assert.NotEqual(Quaternion.identity.z, Find("Watcher").transform.FindChild("Flashlight").rotation.z);
-        Assert.NotEqual(0f, Find("Watcher").transform.FindChild("Spot light").rotation.x);
+        Assert.InRange(Vector3.Angle(Vector3.up, spot.rotation * Vector3.up), 0f, 2f);
+        // Circular and going back, the sweep wraps past the first point.
+        Load("tutorial", () => { guard = Get<EnemyAI_Stationary>("Watcher"); guard.isCircular = true; guard.Increment = false; });
+        for (int sweep = 0; sweep < 2; sweep++)
+        {
+            Until(() => guard.isPause(), 80);
+            Until(() => !guard.isPause(), 20);
+        }
+    }
+
+    [Fact]
+    public void FlashlightMakesUpTheTurnItsGuardHasMade()
+    {
+        Load("tutorial");
+        EnemyAI guard = Get<EnemyAI>("Guard");
+        guard.path = guard.path.Append(new GameObject("Guard path 2") { transform = { position = new Vector3(6, 63, 0) } }.transform).ToArray();
+        Transform light = guard.transform.FindChild("Flashlight");
+        // Four times the guard's turn rate: the light's count passes the 90 degree turn when the
+        // guard has made 22.5 degrees of it, and the light adds those.
+        light.GetComponent<Flashlights>().speed = 6;
+        Until(() => guard.isPause(), 100);
+        Run("14");
+        Quaternion before = light.rotation;
+        Run("");
+        Assert.Equal(22.5f, Vector3.Angle(before * Vector3.up, light.rotation * Vector3.up), 1);
     }
 
     [Fact]
@@ -167,6 +195,11 @@ public class RuleTests
         Until(() => cone.enabled, 90);
         Run("");
         Assert.True(Ingrid.caughtByCop);
+        // A blinking guard that sweeps still ends each pause.
+        Load("tutorial", () => Get<EnemyAI_Stationary>("Watcher").blinking = true);
+        EnemyAI_Stationary watcher = Get<EnemyAI_Stationary>("Watcher");
+        Until(() => watcher.isPause(), 80);
+        Until(() => !watcher.isPause(), 20);
     }
 
     [Fact]
@@ -241,6 +274,11 @@ public class RuleTests
         Place(13.5f, 4);
         Walk(1, 0, 60);
         Assert.True(Get<SpriteRenderer>("21 door L Open").enabled);
+        Until(() => !Showing("hint"), 120);
+        Place(2, 24);
+        Walk(1, 0, 30);
+        Assert.True(Hud.textBoxes[1].enabled);
+        Until(() => !Hud.textBoxes[1].enabled, 150);
     }
 
     [Fact]
@@ -297,11 +335,15 @@ public class RuleTests
         Load("tutorial");
         MeshRenderer cone = Find("Lamp Guard").GetComponentInChildren<MeshRenderer>();
         Light lamp = Get<Light>("Lamp");
-        Run("70");
-        Assert.True(cone.enabled && lamp.enabled);
         Run("36");
         Assert.False(cone.enabled || lamp.enabled);
-        Run("36");
+        Place(22, 100);
+        Run("2");
+        Assert.False(Ingrid.gameOver);
+        Run("34");
         Assert.True(cone.enabled && lamp.enabled);
+        Assert.True(Ingrid.gameOver);
+        Run("36");
+        Assert.False(cone.enabled || lamp.enabled);
     }
 }
