@@ -126,9 +126,9 @@ public class DynamicMesh : MonoBehaviour
         numerator = pathEndPoint.position.y - currentParentPosition.y;
         denominator = pathEndPoint.position.x - currentParentPosition.x;
         tanTheta = numerator / denominator;
-        // 57.29578 converts radians to degrees. Atan of a ratio only gives -90 to 90, and a zero
-        // denominator gives infinity, so a vertical path yields plus or minus 90.
-        tempAngle = Mathf.Atan(tanTheta) * 57.29578f;
+        // Atan of a ratio only gives -90 to 90 degrees, and a zero denominator gives infinity, so a
+        // vertical path yields plus or minus 90.
+        tempAngle = Mathf.Atan(tanTheta) * Mathf.Rad2Deg;
 
 
     }
