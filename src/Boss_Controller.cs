@@ -15,7 +15,7 @@ public class Boss_Controller : MonoBehaviour
 
         // Random.Range with two ints excludes the upper bound, so spawn is 0 to Length - 1; an
         // empty spawnLocations array throws here.
-        int spawn = (int)Mathf.Floor(Random.Range(0, spawnLocations.Length));
+        int spawn = Random.Range(0, spawnLocations.Length);
 
         transform.position = spawnLocations[spawn].position;
     }

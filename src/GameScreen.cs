@@ -641,9 +641,9 @@ public class GameScreen : MonoBehaviour {
      if(consumingFearImage.canvasRenderer.GetAlpha() >= 1.0)
      {
        prevConsumingFearImage.enabled = true;
-       prevConsumingFearImage.GetComponent<Image>().sprite = fadeInTransitions[index];
+       prevConsumingFearImage.sprite = fadeInTransitions[index];
        index++;
-       consumingFearImage.GetComponent<Image>().sprite = fadeInTransitions[index];
+       consumingFearImage.sprite = fadeInTransitions[index];
        consumingFearImage.canvasRenderer.SetAlpha(0.0f);
        consumingFearImage.CrossFadeAlpha(1.0f, 1.5f, true);
 

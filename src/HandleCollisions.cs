@@ -425,7 +425,7 @@ public class HandleCollisions : MonoBehaviour {
 	/// </summary>
 	public void processCollision( Collider2D other ) {
 		if (other.gameObject.name == "9 door L Closed"	&& 
-		    GameObject.Find ("Canvas").gameObject.GetComponent<GameScreen> ().num3) {
+		    GameObject.Find ("Canvas").GetComponent<GameScreen> ().num3) {
 
 			//Disable the collider for the one door and gardens door
 			other.enabled = false;
@@ -445,7 +445,7 @@ public class HandleCollisions : MonoBehaviour {
 		}
 
 		if (other.gameObject.name == "21 door L Closed"	&& 
-		    GameObject.Find ("Canvas").gameObject.GetComponent<GameScreen> ().num4) {
+		    GameObject.Find ("Canvas").GetComponent<GameScreen> ().num4) {
 			
 			//Disable the collider for the one door and gardens door
 			other.enabled = false;
@@ -538,7 +538,7 @@ public class HandleCollisions : MonoBehaviour {
 			// Opening the house lowers the player's fear.
 			player.resetFear = true;
 			GameObject.Find ("House").GetComponent<SpriteRenderer> ().sprite = houseOpen;
-			GameObject.Find ("Locked Door SFX").gameObject.SetActive(false);
+			GameObject.Find ("Locked Door SFX").SetActive(false);
 		}
 
 		if (other.gameObject.name == "Disease Door Closed" && player.inventory.containsItem ("Disease Key")) {

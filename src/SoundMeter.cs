@@ -48,7 +48,7 @@ public class SoundMeter : MonoBehaviour
 
 	void Update()
 	{
-		if(!player.GetComponent<Player>().pause && !player.GetComponent<Player>().interacting && !player.GetComponent<Player>().scrapbookOpen)
+		if(!player.pause && !player.interacting && !player.scrapbookOpen)
 		{
 			tempPos = soundBarMarker.transform.localPosition;
 			
