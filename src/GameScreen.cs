@@ -487,8 +487,7 @@ public class GameScreen : MonoBehaviour {
       }
       // This looks up the Canvas GameScreen rather than using this, so the pages update on that
       // instance.
-      GameObject x = GameObject.Find("Canvas");
-      GameScreen script = x.GetComponent<GameScreen>(); 
+      GameScreen script = GameObject.Find("Canvas").GetComponent<GameScreen>();
     
       if(Application.loadedLevelName.Equals("tutorial")) {
        // close button

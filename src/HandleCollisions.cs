@@ -429,8 +429,7 @@ public class HandleCollisions : MonoBehaviour {
 
 			//Disable the collider for the one door and gardens door
 			other.enabled = false;
-			GameObject g = other.gameObject;
-			g.GetComponent<SpriteRenderer> ().enabled = false;
+			other.GetComponent<SpriteRenderer> ().enabled = false;
 
 			//Open the gardens door sprite for the one left and one right
 			GameObject.Find ("9 door L Open L").GetComponent<SpriteRenderer>().enabled = true;
@@ -449,8 +448,7 @@ public class HandleCollisions : MonoBehaviour {
 			
 			//Disable the collider for the one door and gardens door
 			other.enabled = false;
-			GameObject g = other.gameObject;
-			g.GetComponent<SpriteRenderer> ().enabled = false;
+			other.GetComponent<SpriteRenderer> ().enabled = false;
 			
 			//Open the gardens door sprite for the one left and one right
 			GameObject.Find ("21 door L Open").GetComponent<SpriteRenderer>().enabled = true;
@@ -544,8 +542,7 @@ public class HandleCollisions : MonoBehaviour {
 		if (other.gameObject.name == "Disease Door Closed" && player.inventory.containsItem ("Disease Key")) {
 			other.enabled = false;
 			player.inventory.removeItem ("Disease Key");
-			GameObject g = other.gameObject;
-			g.GetComponent<SpriteRenderer> ().enabled = false;
+			other.GetComponent<SpriteRenderer> ().enabled = false;
 			
 			GameObject.Find ("Disease Door Open").GetComponent<SpriteRenderer>().enabled = true;
 			GameObject.Find ("Disease Locked Door SFX").GetComponent<EdgeCollider2D> ().enabled = false;

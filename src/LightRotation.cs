@@ -49,17 +49,13 @@ public class LightRotation : MonoBehaviour
             if(parent.GetComponent<EnemyAI_Stationary>().Increment == true)
             {
                 //Rotate to the right
-                Quaternion rot = this.GetComponent<Transform>().rotation;
-                rot = rot * Quaternion.Euler(speed * Vector3.right);
-                this.GetComponent<Transform>().rotation = rot;
+                transform.rotation *= Quaternion.Euler(speed * Vector3.right);
             }
             //If we are not incrementing, we are rotating to the left
             else
             {
                 //Rotate to the left
-                Quaternion rot = this.GetComponent<Transform>().rotation;
-                rot = rot * Quaternion.Euler(-speed * Vector3.right);
-                this.GetComponent<Transform>().rotation = rot;
+                transform.rotation *= Quaternion.Euler(-speed * Vector3.right);
             }
         }
         }

@@ -212,8 +212,7 @@ public class XboxController : MonoBehaviour {
 				firstOpenKeypad = false;
 				player.textBox = true;
 				player.textToShow = 1;
-				GameObject gui = GameObject.Find("Canvas");
-				GameScreen script = gui.GetComponent<GameScreen>();
+				GameScreen script = GameObject.Find("Canvas").GetComponent<GameScreen>();
 				script.updateScrapbook(0,2);
 			}
 		}
@@ -318,8 +317,7 @@ public class XboxController : MonoBehaviour {
 				player.textToShow = 3;
 				player.textBox = true;
 			}
-			GameObject gui = GameObject.Find("Canvas");
-			GameScreen script = gui.GetComponent<GameScreen>();
+			GameScreen script = GameObject.Find("Canvas").GetComponent<GameScreen>();
 			if(Application.loadedLevelName.Equals("tutorial")){
 					script.updateScrapbook(2,0);
 			}else if(Application.loadedLevelName.Equals("Level1")){
