@@ -30,7 +30,7 @@ public class XboxController : MonoBehaviour {
 	public bool isCursor;
 	public bool isTransition;
 	private int index;
-	private int speedtHash = Animator.StringToHash("Speed");
+	private int speedHash = Animator.StringToHash("Speed");
 	private float jumpPower = 15.0f;
 	private float gravity = 40.0f;
 	public int numbersEntered;
