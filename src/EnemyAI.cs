@@ -36,8 +36,8 @@ public class EnemyAI : MonoBehaviour {
 	Vector3[] normals;
 	int[] triangles;
 	Vector2[] uvs;
-	float n;
-	float d;
+	float numerator;
+	float denominator;
 	float tanTheta;
 	Vector3 dirFacing;
 	Vector3 normalizedDirFacing;
@@ -97,11 +97,11 @@ public class EnemyAI : MonoBehaviour {
 		// Needs at least two waypoints, because nextIndex starts at 1.
 		dirFacing = path [nextIndex].position - currentPosition;
         previousDirFacing = dirFacing;
-		n = path [nextIndex].position.y - currentPosition.y;
-		d = path [nextIndex].position.x - currentPosition.x;
-		tanTheta = n / d;
+		numerator = path [nextIndex].position.y - currentPosition.y;
+		denominator = path [nextIndex].position.x - currentPosition.x;
+		tanTheta = numerator / denominator;
 		// Atan2 gives -180..180 degrees. For example, a waypoint at (0,-1) gives -90.
-		angle = Mathf.Atan2(n, d) * Mathf.Rad2Deg;
+		angle = Mathf.Atan2(numerator, denominator) * Mathf.Rad2Deg;
 		drawMesh (angle);
 
 		pause = false;
@@ -160,7 +160,7 @@ public class EnemyAI : MonoBehaviour {
                 // once it is within one step.
                 if (currentPosition == path[nextIndex].position)
                 {
-                    int temp = currentIndex;
+                    int previousIndex = currentIndex;
 
                     currentIndex = nextIndex;
 
@@ -183,7 +183,7 @@ public class EnemyAI : MonoBehaviour {
                         }
                         else
                         {
-                            nextIndex = temp;
+                            nextIndex = previousIndex;
                             increment = !increment;
                         }
                     }
@@ -201,10 +201,10 @@ public class EnemyAI : MonoBehaviour {
                     {
                         tempAngle = angle;
                     }
-                    n = path[nextIndex].position.y - currentPosition.y;
-                    d = path[nextIndex].position.x - currentPosition.x;
-                    tanTheta = n / d;
-                    angle = Mathf.Atan2(n, d) * Mathf.Rad2Deg;
+                    numerator = path[nextIndex].position.y - currentPosition.y;
+                    denominator = path[nextIndex].position.x - currentPosition.x;
+                    tanTheta = numerator / denominator;
+                    angle = Mathf.Atan2(numerator, denominator) * Mathf.Rad2Deg;
 
                     previousDirFacing = dirFacing;
                     dirFacing = path[nextIndex].position - currentPosition;

@@ -309,9 +309,9 @@ public class XboxController : MonoBehaviour {
 		}
 
 		else if(player.atObjectToPickUp){
-			GameObject collider = player.GetComponent<HandleCollisions>().objectToPickUp; 
-			collider.SetActive(false);
-			player.updateInventory(collider.GetComponent<Collider2D>());
+			GameObject objectToPickUp = player.GetComponent<HandleCollisions>().objectToPickUp; 
+			objectToPickUp.SetActive(false);
+			player.updateInventory(objectToPickUp.GetComponent<Collider2D>());
 			// The text appears when exactly one of Hammer and Stake is held.
 			if(player.inventory.containsItem("Hammer") ^player.inventory.containsItem("Stake") && !player.GetComponent<HandleCollisions>().textShowing){
 				player.textToShow = 3;
@@ -321,14 +321,14 @@ public class XboxController : MonoBehaviour {
 			if(Application.loadedLevelName.Equals("tutorial")){
 					script.updateScrapbook(2,0);
 			}else if(Application.loadedLevelName.Equals("Level1")){
-				if(collider.name.Equals("House Key"))
+				if(objectToPickUp.name.Equals("House Key"))
 					script.updateScrapbook(0,1);
-				else if(collider.name.Equals("Hammer"))
+				else if(objectToPickUp.name.Equals("Hammer"))
 					script.updateScrapbook(5,1);
-				else if(collider.name.Equals("Stake"))
+				else if(objectToPickUp.name.Equals("Stake"))
 					script.updateScrapbook(2,1);
 			}else if(Application.loadedLevelName.Equals("Level3")){
-				if(collider.name.Equals("Disease Key"))
+				if(objectToPickUp.name.Equals("Disease Key"))
 					script.updateScrapbook(6,3);
 			}
 		}
