@@ -82,18 +82,16 @@ public class Flashlights : MonoBehaviour {
                         Debug.Log("DegreesToRotate: " + degreesToRotate);
                         Vector3 currentFacing = parent.GetComponent<EnemyAI>().getDirFacing();
                         Debug.Log("currentFacing: " + currentFacing);
-                        // This is the cosine between the old and new facings. A negative value
-                        // means they are more than 90 degrees apart, and the light is flipped 180
-                        // degrees.
-                        float angle = Vector3.Dot(currentFacing.normalized, parentFacing.normalized);
-                        Debug.Log(angle);
-                        if ( angle < 0.9f && angle > 0f)
+                        // A negative cosine means the old and new facings are more than 90
+                        // degrees apart, and the light is flipped 180 degrees.
+                        float cosine = Vector3.Dot(currentFacing.normalized, parentFacing.normalized);
+                        Debug.Log(cosine);
+                        if ( cosine < 0.9f && cosine > 0f)
                         {
-                            float cal;
-                            cal = Mathf.Acos(angle) * Mathf.Rad2Deg;
-                            transform.rotation *= Quaternion.Euler((degreesToRotate - cal) * Vector3.right);
+                            float angle = Mathf.Acos(cosine) * Mathf.Rad2Deg;
+                            transform.rotation *= Quaternion.Euler((degreesToRotate - angle) * Vector3.right);
                         }
-                        else if (angle < 0)
+                        else if (cosine < 0)
                         {
                             transform.rotation *= Quaternion.Euler(180 * Vector3.right);
                         }
