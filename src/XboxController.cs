@@ -212,8 +212,7 @@ public class XboxController : MonoBehaviour {
 				firstOpenKeypad = false;
 				player.textBox = true;
 				player.textToShow = 1;
-				GameScreen script = GameObject.Find("Canvas").GetComponent<GameScreen>();
-				script.updateScrapbook(0,2);
+				gui.updateScrapbook(0,2);
 			}
 		}
 		//player will not move if a minigame is being played or if a text is occurring
@@ -317,19 +316,18 @@ public class XboxController : MonoBehaviour {
 				player.textToShow = 3;
 				player.textBox = true;
 			}
-			GameScreen script = GameObject.Find("Canvas").GetComponent<GameScreen>();
 			if(Application.loadedLevelName.Equals("tutorial")){
-					script.updateScrapbook(2,0);
+					gui.updateScrapbook(2,0);
 			}else if(Application.loadedLevelName.Equals("Level1")){
 				if(objectToPickUp.name.Equals("House Key"))
-					script.updateScrapbook(0,1);
+					gui.updateScrapbook(0,1);
 				else if(objectToPickUp.name.Equals("Hammer"))
-					script.updateScrapbook(5,1);
+					gui.updateScrapbook(5,1);
 				else if(objectToPickUp.name.Equals("Stake"))
-					script.updateScrapbook(2,1);
+					gui.updateScrapbook(2,1);
 			}else if(Application.loadedLevelName.Equals("Level3")){
 				if(objectToPickUp.name.Equals("Disease Key"))
-					script.updateScrapbook(6,3);
+					gui.updateScrapbook(6,3);
 			}
 		}
 	}
